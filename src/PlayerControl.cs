@@ -792,6 +792,16 @@ public class PlayerControl : MonoBehaviour {
 		animation.Play("slashOnHorse");
 	}
 	
+	// hurting animation after fall damage
+	void Stun() {
+		animation.Play("standUp");
+	}
+	
+	// the player lies down for good; Update then ignores every control
+	void PlayerDie() {
+		ptrGlobalVarsScript.islying = true;
+	}
+	
 	void lootSound() {
 		audio.PlayOneShot(coinPickUp);
 	}

@@ -62,6 +62,7 @@ namespace UnityEngine {
 		}
 
 		public bool CompareTag(string t) => tag == t;
+		public Component[] GetComponents() => components.ToArray();
 		public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
 		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
 		public Component GetComponent(string type) => components.Find(c => c.GetType().Name == type);
@@ -105,6 +106,7 @@ namespace UnityEngine {
 		public GameObject gameObject;
 		internal override bool alive => gameObject;
 		public Transform transform => gameObject.transform;
+		public override string ToString() => gameObject.name;
 		public Rigidbody rigidbody => gameObject.rigidbody;
 		public Collider collider => gameObject.collider;
 		public Animation animation => GetComponent<Animation>();
@@ -304,6 +306,7 @@ namespace UnityEngine {
 		}
 
 		public void CrossFade(string clip) { Play(clip); }
+		public List<string> Playing() => new List<AnimationState>(states.Values).FindAll(s => s.playing).ConvertAll(s => s.name);
 		public bool IsPlaying(string clip) => states.TryGetValue(clip, out AnimationState s) && s.playing;
 
 		public void Stop() {
