@@ -105,7 +105,7 @@ public static class Commands {
 	static void Show(GameObject go) {
 		Transform t = go.transform;
 		Console.WriteLine(go.name + ": position " + t.position + " rotation " + t.eulerAngles + " parent " + Text(t.parent ? t.parent.gameObject : null)
-			+ " tag " + go.tag + " layer " + go.layer);
+			+ " tag " + go.tag + " layer " + go.layer + " scale " + t.localScale);
 		foreach (Component c in go.GetComponents()) {
 			if (c is Transform) continue;
 			string line = "  " + c.GetType().Name + ":";

@@ -106,7 +106,8 @@ public static class DemoScene {
 		foreach (string box in new[] { "pushBox", "pickBox" }) {
 			GameObject b = Obj(box, box == "pushBox" ? 210 : 240, 0, 0, null, box);
 			Box<Collider>(b, 1, 1, 2, 1);
-			Body(b, 10);
+			// the pick box is light, so that a throw carries it clear of the hero
+			Body(b, box == "pushBox" ? 10 : 1).mass = box == "pushBox" ? 1 : 0.1f;
 			b.AddComponent<Renderer>();
 		}
 

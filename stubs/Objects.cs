@@ -12,7 +12,12 @@ namespace UnityEngine {
 	public enum KeyCode { C, E, F, LeftShift, Alpha1, Alpha2, Alpha3, Alpha4 }
 
 	public class Object {
-		public string name;
+		string objectName;
+		// a component's name is its object's
+		public string name {
+			get { return this is Component c ? c.gameObject.name : objectName; }
+			set { if (this is Component c) c.gameObject.name = value; else objectName = value; }
+		}
 
 		// A destroyed object, or a component of one, compares equal to null.
 		internal virtual bool alive => true;
@@ -106,7 +111,6 @@ namespace UnityEngine {
 		public GameObject gameObject;
 		internal override bool alive => gameObject;
 		public Transform transform => gameObject.transform;
-		public override string ToString() => gameObject.name;
 		public Rigidbody rigidbody => gameObject.rigidbody;
 		public Collider collider => gameObject.collider;
 		public Animation animation => GetComponent<Animation>();
