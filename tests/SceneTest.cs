@@ -34,3 +34,9 @@ public abstract class SceneTest : IDisposable {
 	protected static bool Playing(string name, string clip) => Get<Animation>(name).IsPlaying(clip);
 	protected static Texture Tex(string name) => Go(name).renderer.material.mainTexture;
 }
+
+public static class Reflect {
+	// a script's private field, for rules that show nowhere else
+	public static object Field(this object o, string name) =>
+		o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+}
