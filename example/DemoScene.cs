@@ -22,7 +22,14 @@ public static class DemoScene {
 		return c;
 	}
 
-	static Texture Tex(string name) => new Texture(name);
+	// each texture field of the script gets a placeholder named like the field
+	static void Placeholders(object script) {
+		foreach (System.Reflection.FieldInfo f in script.GetType().GetFields()) {
+			if (f.FieldType == typeof(Texture)) {
+				f.SetValue(script, new Texture(f.Name));
+			}
+		}
+	}
 
 	static GameObject Prefab(string name, string tag = "Untagged") {
 		GameObject go = Obj(name, 0, 0, 0, null, tag);
@@ -163,13 +170,7 @@ public static class DemoScene {
 		Obj("buildParticle", 0, 1, 0, dude).AddComponent<ParticleEmitter>();
 		GameObject face = Obj("face", 0, 1.7f, 0.1f, dude);
 		face.AddComponent<Renderer>();
-		FaceExpressions fe = face.AddComponent<FaceExpressions>();
-		fe.face = Tex("face");
-		fe.faceAngry = Tex("faceAngry");
-		fe.faceBearing = Tex("faceBearing");
-		fe.faceFear = Tex("faceFear");
-		fe.faceSmile = Tex("faceSmile");
-		fe.faceDead = Tex("faceDead");
+		Placeholders(face.AddComponent<FaceExpressions>());
 	}
 
 	static void BuildHud() {
@@ -188,20 +189,11 @@ public static class DemoScene {
 			gui.CurWeapon = i == 3;
 			gui.ThisIsActionIco = i == 4;
 			gui.ThisIsScore = i == 5;
-			gui.faceSmile = Tex("faceSmile");
-			gui.faceAngry = Tex("faceAngry");
-			gui.faceFear = Tex("faceFear");
-			gui.faceDead = Tex("faceDead");
+			Placeholders(gui);
 			gui.curWeaponIcon = new Texture[6];
 			for (int b = 0; b < 6; b++) {
-				gui.curWeaponIcon[b] = Tex("blockIcon" + b);
+				gui.curWeaponIcon[b] = new Texture("blockIcon" + b);
 			}
-			gui.curWeaponIconPg = Tex("portalGunIcon");
-			gui.curWeaponIconSword = Tex("swordIcon");
-			gui.curWeaponIconHarpoon = Tex("harpoonIcon");
-			gui.portalIco = Tex("portalIco");
-			gui.hookIco = Tex("hookIco");
-			gui.emptyIco = Tex("emptyIco");
 		}
 	}
 

@@ -14,13 +14,13 @@ public class HeroTests : SceneTest {
 		Assert.True(Globals.usingHook && !Globals.usingBuild);
 		Assert.True(Go("grappleGun").renderer.enabled);
 		Assert.False(Get<ParticleEmitter>("buildParticle").emit);
-		Assert.Equal("harpoonIcon", Tex("hudWeapon").name);
+		Assert.Equal("curWeaponIconHarpoon", Tex("hudWeapon").name);
 		Play("tap Alpha1", "wait 0.1");
 		Assert.True(Go("sword").renderer.enabled && !Go("grappleGun").renderer.enabled);
-		Assert.Equal("swordIcon", Tex("hudWeapon").name);
+		Assert.Equal("curWeaponIconSword", Tex("hudWeapon").name);
 		Play("tap Alpha2", "wait 0.1");
 		Assert.True(Go("portalGun").renderer.enabled && !Go("sword").renderer.enabled);
-		Assert.Equal("portalGunIcon", Tex("hudWeapon").name);
+		Assert.Equal("curWeaponIconPg", Tex("hudWeapon").name);
 	}
 
 	[Fact]
