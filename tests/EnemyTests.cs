@@ -89,6 +89,8 @@ public class EnemyTests : SceneTest {
 		Assert.False(Hero.dragging);
 		Play("place dude -100 0 -2.5", "wait 0.1", "tap E", "wait 0.02");
 		Assert.True(Hero.dragging);
+		Play("tap Jump", "wait 0.02");
+		Assert.False(Hero.jumping);
 		Transform hand = Hero.CurrentRagdollHand;
 		Assert.True(hand.rigidbody.isKinematic);
 		Assert.Equal(hand.rigidbody, Hero.spring.connectedBody);
@@ -101,5 +103,8 @@ public class EnemyTests : SceneTest {
 		Assert.Equal("Bip01 R Forearm", Hero.spring.connectedBody.name);
 		Play("axis Vertical -1", "wait 2");
 		Assert.Null(Hero.currentRagdoll);
+		// forgotten, the ragdoll's layer blocks the hero again: it stops at the dropped hand
+		Play("place dude -99.5 0 -6", "axis Vertical 1", "wait 2");
+		Assert.Equal(hand.position.z - 0.4f, Pos("dude").z, 2);
 	}
 }
