@@ -34,6 +34,7 @@ public static class DemoScene {
 	static GameObject Prefab(string name, string tag = "Untagged") {
 		GameObject go = Obj(name, 0, 0, 0, null, tag);
 		go.AddComponent<Renderer>();
+		Engine.MakePrefab(go);
 		return go;
 	}
 
@@ -60,12 +61,6 @@ public static class DemoScene {
 		for (int i = 0; i < 6; i++) {
 			blocks[i] = Prefab("block" + i, "buildBlock");
 			Box<Collider>(blocks[i], 0, 1, 1, 1);
-		}
-		foreach (GameObject p in new[] { hook, loot }) {
-			Engine.MakePrefab(p);
-		}
-		foreach (GameObject p in blocks) {
-			Engine.MakePrefab(p);
 		}
 
 		BuildHero(hook, blocks);
