@@ -10,7 +10,7 @@ namespace UnityEngine {
 		internal const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<GameObject> dying = new List<GameObject>();
-		static Dictionary<(Collider, Collider), bool> touching = new Dictionary<(Collider, Collider), bool>();
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		static GameObject underMouse;
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -81,22 +81,24 @@ namespace UnityEngine {
 			bool found = false;
 			foreach (Component c in go.components.ToArray()) {
 				if (c is MonoBehaviour s && (s.enabled || !enabledOnly)) {
-					MethodInfo m = Method(s.GetType(), name);
-					if (m != null) {
-						found = true;
-						Invoke(s, m, m.GetParameters().Length == 0 ? null : new[] { arg });
-					}
+					found |= Call1(s, name, arg);
 				}
 			}
 			return found;
 		}
 
-		static void Invoke(MonoBehaviour s, MethodInfo m, object[] args) {
-			try {
-				m.Invoke(s, args);
-			} catch (TargetInvocationException e) {
-				Report(s, m.Name, e.InnerException);
+		// Calls the method by name on one script; false when it has none.
+		static bool Call1(MonoBehaviour s, string name, object arg = null) {
+			MethodInfo m = Method(s.GetType(), name);
+			if (m == null) {
+				return false;
 			}
+			try {
+				m.Invoke(s, m.GetParameters().Length == 0 ? null : new[] { arg });
+			} catch (TargetInvocationException e) {
+				Report(s, name, e.InnerException);
+			}
+			return true;
 		}
 
 		static void Report(MonoBehaviour s, string where, Exception e) {
@@ -110,13 +112,6 @@ namespace UnityEngine {
 				if (s.enabled && s.started) {
 					Call1(s, name);
 				}
-			}
-		}
-
-		static void Call1(MonoBehaviour s, string name) {
-			MethodInfo m = Method(s.GetType(), name);
-			if (m != null) {
-				Invoke(s, m, null);
 			}
 		}
 
@@ -177,26 +172,29 @@ namespace UnityEngine {
 		// Enter, Stay and Exit for each pair of overlapping colliders on two objects, one a trigger.
 		static void Triggers() {
 			List<Collider> cols = new List<Collider>();
+			List<Vector3> lo = new List<Vector3>(), hi = new List<Vector3>();
 			foreach (Collider c in All<Collider>()) {
 				if (c.enabled) {
 					cols.Add(c);
+					lo.Add(c.min);
+					hi.Add(c.max);
 				}
 			}
-			Dictionary<(Collider, Collider), bool> now = new Dictionary<(Collider, Collider), bool>();
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++) {
 				for (int j = i + 1; j < cols.Count; j++) {
 					Collider a = cols[i], b = cols[j];
-					if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && Physics.Overlap(a.min, a.max, b.min, b.max)) {
-						now[(a, b)] = true;
+					if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && Physics.Overlap(lo[i], hi[i], lo[j], hi[j])) {
+						now.Add((a, b));
 					}
 				}
 			}
-			foreach ((Collider a, Collider b) in now.Keys) {
-				string name = touching.ContainsKey((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
+			foreach ((Collider a, Collider b) in now) {
+				string name = touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
 				Pair(a, b, name);
 			}
-			foreach ((Collider a, Collider b) in touching.Keys) {
-				if (!now.ContainsKey((a, b))) {
+			foreach ((Collider a, Collider b) in touching) {
+				if (!now.Contains((a, b))) {
 					Pair(a, b, "OnTriggerExit");
 				}
 			}

@@ -152,12 +152,13 @@ namespace UnityEngine {
 		internal const float skin = 0.08f;
 		static HashSet<int> ignored = new HashSet<int>();
 
+		static int Key(int a, int b) => Math.Min(a, b) * 32 + Math.Max(a, b);
+
 		public static void IgnoreLayerCollision(int a, int b, bool ignore) {
-			int key = Math.Min(a, b) * 32 + Math.Max(a, b);
-			if (ignore) ignored.Add(key); else ignored.Remove(key);
+			if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b));
 		}
 
-		internal static bool Ignored(int a, int b) => ignored.Contains(Math.Min(a, b) * 32 + Math.Max(a, b));
+		internal static bool Ignored(int a, int b) => ignored.Contains(Key(a, b));
 		internal static void Reset() { ignored.Clear(); }
 
 		internal static IEnumerable<Collider> Solids() {
