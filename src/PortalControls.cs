@@ -35,9 +35,6 @@ public class PortalControls : MonoBehaviour {
 			}
 			
 		  else if (!ObjectToTeleport.rigidbody.isKinematic) {
-			// Velocity is cleared so the object leaves the exit portal only with the small push
-			// applied there.
-			ObjectToTeleport.rigidbody.velocity = new Vector3(0,0,0);
 			ProcessRigidBody();  
 			}
 			
@@ -63,6 +60,9 @@ public class PortalControls : MonoBehaviour {
 			if (PortalOut == null) {
 				return;
 			}
+			// Velocity is cleared so the object leaves the exit portal only with the small push
+			// applied there.
+			ObjectToTeleport.rigidbody.velocity = new Vector3(0,0,0);
 			ObjectToTeleport.transform.rotation = PortalOut.transform.rotation;
 			ObjectToTeleport.transform.position = PortalOut.transform.position;
 			// Placing the object 2 units ahead of the exit keeps it out of that portal's trigger
@@ -80,6 +80,7 @@ public class PortalControls : MonoBehaviour {
 			if (PortalIn == null) {
 				return;
 			}
+			ObjectToTeleport.rigidbody.velocity = new Vector3(0,0,0);
 			ObjectToTeleport.transform.rotation = PortalIn.transform.rotation;
 			ObjectToTeleport.transform.position = PortalIn.transform.position;
 			ObjectToTeleport.transform.Translate(Vector3.forward * 2);

@@ -84,8 +84,11 @@ public class WorldTests : SceneTest {
 		Assert.Equal(300, Pos("buggy").x);
 		Assert.Equal(270, Pos("portalGun").x);
 		Object.Destroy(Go("portalOut"));
-		Play("wait 0.02", "place pickBox 270 0 0", "wait 0.1");
+		Play("wait 0.02", "place pickBox 270 0 0");
+		Get<Rigidbody>("pickBox").velocity = new Vector3(0, 0, 2);
+		Play("wait 0.1");
 		Assert.Equal(270, Pos("pickBox").x);
+		Assert.True(Get<Rigidbody>("pickBox").velocity.z > 1);
 	}
 
 	[Fact]
