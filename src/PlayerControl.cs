@@ -125,7 +125,7 @@ public class PlayerControl : MonoBehaviour {
 	void Update() {
 		
 		// SET ANIMATION STATE
-		if (charContrl.velocity.y > 0) {
+		if (charContrl.velocity.y < 0) {
 			 animation.CrossFade("falling");
 		}
 	
@@ -149,7 +149,10 @@ public class PlayerControl : MonoBehaviour {
 	            	// block below.
 	            	if (!jumping) {
 					moveDirection.y -= gravity/2 * Time.deltaTime; 
-					charContrl.Move(moveDirection * Time.deltaTime);}
+					charContrl.Move(moveDirection * Time.deltaTime);
+					if (charContrl.isGrounded) {
+						moveDirection.y = 0; // landed: no downward speed is kept
+					}}
 				}
 				
 				//SET IDLE ANIMATION
@@ -814,8 +817,7 @@ public class PlayerControl : MonoBehaviour {
 		audio.Play();
 		// Each hit knocks the hero one unit backward.
 		charContrl.Move(transform.forward * -1);
-		// At exactly zero health this does not report death; only going below zero does.
-		if (health < 0) {
+		if (health <= 0) {
 			health = 0;
 			objPlayer.SendMessage("PlayerDie");
 		}

@@ -75,6 +75,9 @@ public class HeroTests : SceneTest {
 		Assert.Equal(50, Hero.health);
 		Assert.True(Playing("dude", "standUp"));
 		Assert.False(Globals.islying);
+		// standing keeps no fall speed: a later fall is timed afresh
+		Play("wait 3", "place dude 0 10 0", "wait 4");
+		Assert.Equal(20, Hero.health);
 	}
 
 	[Fact]
@@ -153,7 +156,7 @@ public class HeroTests : SceneTest {
 	}
 
 	[Fact]
-	public void ManageHealthHurtsAndKillsOnlyBelowZero() {
+	public void ManageHealthHurtsAndKillsAtZero() {
 		Play("wait 0.1", "send dude ManageHealth 30");
 		Assert.Equal(70, Hero.health);
 		Assert.True(Playing("dude", "hitted"));
@@ -161,10 +164,9 @@ public class HeroTests : SceneTest {
 		Assert.Equal(-1, Pos("dude").z, 2);
 		Play("send dude ManageHealth 70", "wait 0.1");
 		Assert.Equal(0, Hero.health);
-		Assert.False(Globals.islying);
+		Assert.True(Globals.islying);
 		Play("send dude ManageHealth 1", "wait 0.1");
 		Assert.Equal(0, Hero.health);
-		Assert.True(Globals.islying);
 	}
 
 	[Fact]
