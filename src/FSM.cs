@@ -237,7 +237,7 @@ public class FSM : MonoBehaviour {
 				idling = true;
 				speed = 0;
 				fleeing = true;
-				Quaternion newRotation = Quaternion.LookRotation(Player.transform.position);
+				Quaternion newRotation = Quaternion.LookRotation(Player.transform.position - transform.position);
 				transform.rotation = Quaternion.Slerp(transform.rotation, newRotation, Time.deltaTime * 5);
 			}
 			if(idling){

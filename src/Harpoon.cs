@@ -58,11 +58,13 @@ public class Harpoon : MonoBehaviour {
 			ray = new Ray(rayStart, forward);
 		
 			if(hookSpawned == false){
-				// The ready icon shows only while no hook is out; a miss clears it, but a hit on
-				// another object leaves it unchanged.
+				// The ready icon shows only while no hook is out and a push box is ahead.
 				if(Physics.Raycast(ray, out hit, 19)){
 					if(hit.transform.gameObject.tag == "pushBox"){
 						ptrGlobalVarsScript.canUseHook = true;
+					}
+					else {
+						ptrGlobalVarsScript.canUseHook = false;
 					}
 				}
 				else {
@@ -99,7 +101,7 @@ public class Harpoon : MonoBehaviour {
 					ptrGlobalVarsScript.isHooked = true;
 					objectToGrap.transform.LookAt(transform.position);
 					objectToGrap.transform.Translate(Vector3.forward*speed*Time.deltaTime);
-					objectToGrap.transform.rotation = Quaternion.Euler(new Vector3(0,transform.rotation.y,0));
+					objectToGrap.transform.rotation = Quaternion.Euler(new Vector3(0,transform.eulerAngles.y,0));
 				}
 				// Releases within 3 units or when Fire2 is let go, removing the hook.
 				if(dist <= 3 || Input.GetButtonUp("Fire2")){
