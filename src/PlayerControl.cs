@@ -497,9 +497,9 @@ public class PlayerControl : MonoBehaviour {
 			Vector3 forwardCheck = transform.forward;
 			// Cast from 1.5 units above the feet, 1 unit ahead, to find boxes in front.
 			Vector3 rayPos = new Vector3(transform.position.x, transform.position.y + 1.5f, transform.position.z);
-			Ray raaaaay = new Ray(rayPos, forwardCheck);
+			Ray forwardRay = new Ray(rayPos, forwardCheck);
 			
-			if (Physics.Raycast(raaaaay, out hit, 1)) {
+			if (Physics.Raycast(forwardRay, out hit, 1)) {
 				if (hit.transform.gameObject.CompareTag("pickBox") && !carring) {
 					pickBox = hit.collider.gameObject;
 					boxCanBePicked = true;
@@ -516,14 +516,14 @@ public class PlayerControl : MonoBehaviour {
 			}
 			
 			//RAYCAST - used to detect the player standing on ground. This should be used to determine the importance of the players landing after falling
-			Vector3 fwdCheck = transform.TransformDirection(-Vector3.up);
+			Vector3 downCheck = transform.TransformDirection(-Vector3.up);
 			// This short ground probe clears the timer on landings after at least 0.5 s, so only
 			// falls still running when the 0.4 unit probe hits at 2.2 s or more deal damage.
-			if (Physics.Raycast(transform.position, fwdCheck, out hit, 0.1f) && fallingTime >= 0.5f) {				
+			if (Physics.Raycast(transform.position, downCheck, out hit, 0.1f) && fallingTime >= 0.5f) {				
 				fallingTime = 0;
 			}
 			
-			if (Physics.Raycast(transform.position, fwdCheck, out hit, 0.4f) && fallingTime >= 2.2f) {				
+			if (Physics.Raycast(transform.position, downCheck, out hit, 0.4f) && fallingTime >= 2.2f) {				
 				health -= fallDamage * Mathf.Round(fallingTime);
 				if (health < 0) {
 						health = 0;
@@ -537,7 +537,7 @@ public class PlayerControl : MonoBehaviour {
 			}
 			
 			// RAY CHECK is nothing in the way then disable pushing animation
-			if (!Physics.Raycast(raaaaay, out hit, 1)) {
+			if (!Physics.Raycast(forwardRay, out hit, 1)) {
 			    pushBox = null;
 				pushing = false;
 			}
