@@ -34,7 +34,7 @@ public class Builder : MonoBehaviour {
 					// Pushing half a unit along the surface normal moves the point into the
 					// neighbouring cell before rounding, e.g. a hit at y 1.0 on a top face gives
 					// 1.5, which rounds to 2.
-					blockPosition = hit.point + Vector3.Scale(new Vector3(hit.normal.x,hit.normal.y,hit.normal.z),new Vector3(0.5f,0.5f,0.5f));
+					blockPosition = hit.point + Vector3.Scale(hit.normal,new Vector3(0.5f,0.5f,0.5f));
 					blockPosition.x = Mathf.Round(blockPosition.x);
 					blockPosition.y = Mathf.Round(blockPosition.y);
 					blockPosition.z = Mathf.Round(blockPosition.z);

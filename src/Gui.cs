@@ -110,7 +110,7 @@ public class Gui : MonoBehaviour {
 		}
 		if(ThisIsStamina){
 			if (PlayerControlScript.health > 0){
-				float cutOffValueStamina = StaminaPoints / 100;
+				float cutOffValueStamina = StaminaPoints / MaximumStaminaPoints;
 				cutOffValue = 1 - cutOffValueStamina;
 				if (cutOffValue == 0){
 					cutOffValue = 0.01f;

@@ -116,8 +116,8 @@ public class Harpoon : MonoBehaviour {
 			if(curHook != null){
 				lr.SetColors(startColor, endColor);
 			
-				lrStart = new Vector3(grappleGun.transform.position.x, grappleGun.transform.position.y, grappleGun.transform.position.z);
-				lrEnd = new Vector3(curHook.transform.position.x, curHook.transform.position.y, curHook.transform.position.z);
+				lrStart = grappleGun.transform.position;
+				lrEnd = curHook.transform.position;
 			
 				lr.SetPosition(0, lrStart);
 				lr.SetPosition(1, lrEnd);

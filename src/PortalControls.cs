@@ -62,7 +62,7 @@ public class PortalControls : MonoBehaviour {
 			}
 			// Velocity is cleared so the object leaves the exit portal only with the small push
 			// applied there.
-			ObjectToTeleport.rigidbody.velocity = new Vector3(0,0,0);
+			ObjectToTeleport.rigidbody.velocity = Vector3.zero;
 			ObjectToTeleport.transform.rotation = PortalOut.transform.rotation;
 			ObjectToTeleport.transform.position = PortalOut.transform.position;
 			// Placing the object 2 units ahead of the exit keeps it out of that portal's trigger
@@ -80,7 +80,7 @@ public class PortalControls : MonoBehaviour {
 			if (PortalIn == null) {
 				return;
 			}
-			ObjectToTeleport.rigidbody.velocity = new Vector3(0,0,0);
+			ObjectToTeleport.rigidbody.velocity = Vector3.zero;
 			ObjectToTeleport.transform.rotation = PortalIn.transform.rotation;
 			ObjectToTeleport.transform.position = PortalIn.transform.position;
 			ObjectToTeleport.transform.Translate(Vector3.forward * 2);
