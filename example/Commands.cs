@@ -19,7 +19,7 @@ public static class Commands {
 		return go;
 	}
 
-	static string Input1(string name) {
+	static string KnownInput(string name) {
 		if (Array.IndexOf(buttons, name) < 0 && !Enum.IsDefined(typeof(KeyCode), name)) {
 			throw new ArgumentException("unknown key or button " + name);
 		}
@@ -41,10 +41,10 @@ public static class Commands {
 		string rest = string.Join(" ", w, 1, w.Length - 1);
 		try {
 			switch (w[0]) {
-			case "press": UnityEngine.Input.Press(Input1(rest)); break;
-			case "release": UnityEngine.Input.Release(Input1(rest)); break;
+			case "press": UnityEngine.Input.Press(KnownInput(rest)); break;
+			case "release": UnityEngine.Input.Release(KnownInput(rest)); break;
 			case "tap":
-				UnityEngine.Input.Press(Input1(rest));
+				UnityEngine.Input.Press(KnownInput(rest));
 				Engine.Step(frame);
 				UnityEngine.Input.Release(rest);
 				break;

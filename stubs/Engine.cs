@@ -81,14 +81,14 @@ namespace UnityEngine {
 			bool found = false;
 			foreach (Component c in go.components.ToArray()) {
 				if (c is MonoBehaviour s && (s.enabled || !enabledOnly)) {
-					found |= Call1(s, name, arg);
+					found |= CallScript(s, name, arg);
 				}
 			}
 			return found;
 		}
 
 		// Calls the method by name on one script; false when it has none.
-		static bool Call1(MonoBehaviour s, string name, object arg = null) {
+		static bool CallScript(MonoBehaviour s, string name, object arg = null) {
 			MethodInfo m = Method(s.GetType(), name);
 			if (m == null) {
 				return false;
@@ -110,7 +110,7 @@ namespace UnityEngine {
 		static void Each(string name) {
 			foreach (MonoBehaviour s in All<MonoBehaviour>()) {
 				if (s.enabled && s.started) {
-					Call1(s, name);
+					CallScript(s, name);
 				}
 			}
 		}
@@ -123,7 +123,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour s in All<MonoBehaviour>()) {
 				if (s.enabled && !s.started) {
 					s.started = true;
-					Call1(s, "Start");
+					CallScript(s, "Start");
 				}
 			}
 			foreach (Rigidbody r in All<Rigidbody>()) {
